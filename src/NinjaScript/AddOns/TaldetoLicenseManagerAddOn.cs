@@ -57,7 +57,7 @@ namespace NinjaTrader.NinjaScript.AddOns
             Globals.RandomDispatcher.BeginInvoke(new Action(() =>
             {
                 TaldetoLicenseManagerWindow.ShowSingleton();
-            }), new object[0]);
+            }));
         }
     }
 }

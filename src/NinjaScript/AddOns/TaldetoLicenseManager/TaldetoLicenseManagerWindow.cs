@@ -97,7 +97,7 @@ namespace NinjaTrader.NinjaScript.AddOns.TaldetoLicenseManager
                     // On success the result's ToString() is shown. On a fault, the innermost
                     // exception's message is shown instead of the AggregateException wrapper.
                     SetBusy(false, t.Status == TaskStatus.RanToCompletion ? t.Result.ToString() : t.Exception.GetBaseException().Message);
-                }), new object[0]));
+                })));
         }
 
         private void OnRefresh(object sender, RoutedEventArgs e)
@@ -107,7 +107,7 @@ namespace NinjaTrader.NinjaScript.AddOns.TaldetoLicenseManager
                 .ContinueWith(t => Dispatcher.BeginInvoke(new Action(() =>
                 {
                     SetBusy(false, t.Status == TaskStatus.RanToCompletion ? t.Result.ToString() : t.Exception.GetBaseException().Message);
-                }), new object[0]));
+                })));
         }
 
         private void OnDeactivate(object sender, RoutedEventArgs e)
@@ -119,7 +119,7 @@ namespace NinjaTrader.NinjaScript.AddOns.TaldetoLicenseManager
                     // The task outcome is not inspected here. The text shown is whatever
                     // StatusText reports after the call, whether it succeeded or failed.
                     SetBusy(false, LicenseGuard.StatusText());
-                }), new object[0]));
+                })));
         }
 
         /// <summary>

@@ -71,7 +71,7 @@ namespace NinjaTrader.NinjaScript.AddOns.TaldetoReplayDownloader
             // Each item shows its own ToString, so a change of state only needs the list redrawn,
             // on the UI thread, since the queue reports from its worker.
             downloadList = new ListBox();
-            queue.Changed += d => Dispatcher.BeginInvoke(new Action(() => downloadList.Items.Refresh()), new object[0]);
+            queue.Changed += d => Dispatcher.BeginInvoke(new Action(() => downloadList.Items.Refresh()));
             panel.Children.Add(downloadList);
 
             Content = panel;
