@@ -43,7 +43,7 @@ namespace NinjaTrader.NinjaScript.AddOns
         {
             // Only the Control Center closing removes the entry. Other windows closing pass
             // straight through.
-            if (menuItem == null || window as ControlCenter == null) return;
+            if (menuItem == null || !(window is ControlCenter)) return;
             if (toolsMenu != null && toolsMenu.Items.Contains(menuItem)) toolsMenu.Items.Remove(menuItem);
             menuItem.Click -= OnMenuItemClick;
             menuItem = null;
